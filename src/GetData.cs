@@ -1,0 +1,52 @@
+using System.Collections;
+using UnityEngine;
+using System.Xml;
+
+public class GetData : MonoBehaviour
+{
+	public GameObject ItemPrefab;
+
+    void Start()
+    {
+        StartCoroutine(getData());
+    }
+
+    IEnumerator getData()
+    {
+        string _url = "http://data.example/api/data/game";
+        WWW www = new WWW(_url);
+        yield return www;
+        if (!string.IsNullOrEmpty(www.error))
+        {
+            print("Error downloading: " + www.error);
+        }
+        else
+        {
+            XmlDocument doc = new XmlDocument();
+            // With no resolver, external entities and DTDs in the downloaded XML are not fetched.
+            doc.XmlResolver = null;
+            doc.LoadXml(www.text);
+            string status = doc.DocumentElement.SelectSingleNode("status").InnerText;
+            string message = doc.DocumentElement.SelectSingleNode("message").InnerText;
+            // Each child of data becomes one popup item; if a child lacks one of the fields read
+            // below, SelectSingleNode returns null and the whole loop throws.
+            foreach(XmlNode x in doc.DocumentElement.SelectSingleNode("data").ChildNodes) {
+                var item = Instantiate(Resources.Load<GameObject>("PopupItem"));
+                item.transform.SetParent(GameObject.Find("Contain").transform);
+                var gameObject = item.GetComponent<PopupItem>();
+                gameObject.ID = x.SelectSingleNode("id").InnerText;
+                gameObject.Name = x.SelectSingleNode("id").InnerText;
+                gameObject.Icon = x.SelectSingleNode("icon").InnerText;
+                gameObject.Link = x.SelectSingleNode("link").InnerText;
+                gameObject.Description = x.SelectSingleNode("description").InnerText;
+                gameObject.Point = x.SelectSingleNode("point").InnerText;
+                gameObject.Time = x.SelectSingleNode("time").InnerText;
+                gameObject.Type = x.SelectSingleNode("type").InnerText;
+                // Init runs as a coroutine on this component, so it stops if this object is
+                // disabled or destroyed.
+                StartCoroutine(gameObject.Init());
+            }
+          
+        }
+    }
+}
