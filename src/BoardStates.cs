@@ -1,0 +1,9 @@
+public enum BoardStates
+{
+    None,
+    Playing,
+    Pause,
+    Complete,
+    Gameover,
+    Shop
+}

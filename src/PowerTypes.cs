@@ -1,0 +1,7 @@
+public enum PowerTypes
+{
+    BombSize,
+    Speed,
+    Time,
+    NumBom
+}

@@ -1,0 +1,5 @@
+public enum SingleUseTypes
+{
+    NhinXuyen,
+    DongBang
+}
