@@ -24,7 +24,8 @@ public static class Program
             var words = line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries);
             if (words.Length == 0 || words[0].StartsWith("#")) continue;
             Console.WriteLine("> " + line.Trim());
-            Run(words);
+            try { Run(words); }
+            catch (Exception ex) { Host.Errors.Add(ex); Debug.LogError(ex); }
         }
     }
 

@@ -299,6 +299,7 @@ public static class Scenes
         finishCollider.isTrigger = true;
         finishCollider.size = new Vector2(0.5f, 0.5f);
         gc.Finish = finish.transform;
+        finish.SetActive(false); // the exit shows only when its brick breaks
 
         // The play HUD, shown by Play now.
         var play = Canvas("GamePlay");

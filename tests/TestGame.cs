@@ -11,7 +11,7 @@ public abstract class TestGame : IDisposable
     protected TestGame()
     {
         Host.Reset();
-        PlayerPrefs.FilePath = Path.Combine(Path.GetTempPath(), "bomb-tests-prefs.json");
+        PlayerPrefs.FilePath = Path.Combine(Path.GetTempPath(), "bomb-tests-prefs-" + Environment.ProcessId + ".json");
         PlayerPrefs.Reload();
         PlayerPrefs.DeleteAll();
         AndroidJavaObject.Calls.Clear();

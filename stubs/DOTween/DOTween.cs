@@ -381,7 +381,7 @@ namespace DG.Tweening
         {
             if (cb == null) return;
             try { cb(); }
-            catch (Exception e) { UnityEngine.Debug.LogWarning("An error inside a tween callback was caught: " + e); }
+            catch (Exception e) { UnityEngine.Host.Errors.Add(e); UnityEngine.Debug.LogWarning("An error inside a tween callback was caught: " + e); }
         }
 
         internal static int ForTarget(UnityEngine.Object target, Action<Tween> action)

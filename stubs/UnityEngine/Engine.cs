@@ -83,7 +83,7 @@ namespace UnityEngine
         public static string FilePath = Environment.GetEnvironmentVariable("PLAYERPREFS_PATH") ?? "playerprefs.json";
 
         static Dictionary<string, JsonElement> Data =>
-            _data ??= File.Exists(FilePath) ? JsonSerializer.Deserialize<Dictionary<string, JsonElement>>(File.ReadAllText(FilePath)) : new Dictionary<string, JsonElement>();
+            _data ??= File.Exists(FilePath) && new FileInfo(FilePath).Length > 0 ? JsonSerializer.Deserialize<Dictionary<string, JsonElement>>(File.ReadAllText(FilePath)) : new Dictionary<string, JsonElement>();
 
         static void Set(string key, object value) { Data[key] = JsonSerializer.SerializeToElement(value); Save(); }
         public static void Save() => File.WriteAllText(FilePath, JsonSerializer.Serialize(Data));
@@ -142,10 +142,17 @@ namespace UnityEngine
         }
     }
 
-    /// <summary>A real HTTP GET through HttpClient (which honours http_proxy).</summary>
+    /// <summary>A real HTTP GET through HttpClient, via http_proxy when set.</summary>
     public class WWW : YieldInstruction, IDisposable
     {
-        static readonly HttpClient Client = new HttpClient { Timeout = TimeSpan.FromSeconds(20) };
+        // A client per request: HttpClient reads http_proxy only once per process, so a proxy set
+        // (or changed) after the first request would otherwise be ignored.
+        static HttpClient NewClient()
+        {
+            var proxy = Environment.GetEnvironmentVariable("http_proxy") ?? Environment.GetEnvironmentVariable("HTTP_PROXY");
+            bool use = !string.IsNullOrEmpty(proxy);
+            return new HttpClient(new HttpClientHandler { UseProxy = use, Proxy = use ? new System.Net.WebProxy(proxy) : null }) { Timeout = TimeSpan.FromSeconds(20) };
+        }
         readonly Task _task;
         byte[] _bytes;
         string _error;
@@ -157,7 +164,8 @@ namespace UnityEngine
             {
                 try
                 {
-                    var r = await Client.GetAsync(url);
+                    using var client = NewClient();
+                    var r = await client.GetAsync(url);
                     _bytes = await r.Content.ReadAsByteArrayAsync();
                     if (!r.IsSuccessStatusCode) _error = (int)r.StatusCode + " " + r.ReasonPhrase;
                 }

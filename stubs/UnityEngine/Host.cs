@@ -121,6 +121,7 @@ namespace UnityEngine
             _objects.Clear(); _toDestroy.Clear(); _coroutines.Clear(); _invokes.Clear(); _contacts.Clear(); _hold.Clear();
             Input._held.Clear(); Input._prev.Clear(); Input._touches.Clear(); Errors.Clear();
             _pendingScene = null; QuitRequested = false; ScaledTime = 0; Time.timeScale = 1;
+            DG.Tweening.DOTween.Clear();
             Application.platform = RuntimePlatform.LinuxPlayer;
         }
 
