@@ -226,6 +226,8 @@ public static class Scenes
     static void GamePlay1()
     {
         var camera = Common();
+        // A view smaller than the map (4 cells up and down), so CameraFollow's bounds can hold it.
+        camera.GetComponent<Camera>().orthographicSize = 2.56f;
         Add<ShowFullAds>(camera);
         Add<CameraFollow>(camera);
         var canvas = Canvas("Canvas");

@@ -689,7 +689,7 @@ public class GameController : MonoBehaviour
 			coll.GetComponent<MonsterScript>().IsLive = false;
 			Destroy(coll.gameObject);
 			CongDiem(20, coll.transform.position);
-			this.MonsterDieEffect.Spawn(transform.position);
+			this.MonsterDieEffect.Spawn(coll.transform.position);
 			_curNumMonster++;
 			UpdateNumMonster();
 		}

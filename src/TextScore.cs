@@ -19,7 +19,7 @@ public class TextScore : MonoBehaviour
     /// </summary>
     private void OnEnable()
     {
-        _color.a = 255;
+        _color.a = 1;
         _check = false;
     }
 

@@ -358,10 +358,18 @@ namespace UnityEngine
     {
         public bool isTrigger;
         public Vector2 offset;
-        internal Vector2 Center => transform.TransformPoint(offset);
-        internal Vector2 Scale => new Vector2(Math.Abs(transform.lossyScale.x), Math.Abs(transform.lossyScale.y));
-        internal virtual Vector2 Half => Vector2.zero;
-        internal virtual float Radius => -1;
+        internal Vector2 Center, Half;
+        internal float Radius = -1;
+
+        /// <summary>Takes the collider's place and size in the world (before overlap tests and casts).</summary>
+        internal void Measure()
+        {
+            Center = transform.TransformPoint(offset);
+            var s = transform.lossyScale;
+            Measure(new Vector2(Math.Abs(s.x), Math.Abs(s.y)));
+        }
+
+        internal virtual void Measure(Vector2 scale) { }
 
         internal bool Overlaps(Collider2D o)
         {
@@ -407,13 +415,13 @@ namespace UnityEngine
     public class BoxCollider2D : Collider2D
     {
         public Vector2 size = Vector2.one;
-        internal override Vector2 Half => new Vector2(size.x * Scale.x / 2, size.y * Scale.y / 2);
+        internal override void Measure(Vector2 scale) => Half = new Vector2(size.x * scale.x / 2, size.y * scale.y / 2);
     }
 
     public class CircleCollider2D : Collider2D
     {
         public float radius = 0.5f;
-        internal override float Radius => radius * Math.Max(Scale.x, Scale.y);
+        internal override void Measure(Vector2 scale) => Radius = radius * Math.Max(scale.x, scale.y);
     }
 
     public struct RaycastHit2D

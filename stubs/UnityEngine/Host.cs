@@ -417,6 +417,7 @@ namespace UnityEngine
         static void Physics()
         {
             var cols = _objects.Where(o => !o._destroyed).SelectMany(o => o._components).OfType<Collider2D>().Where(Live).ToList();
+            foreach (var c in cols) c.Measure();
             var now = new HashSet<(Collider2D, Collider2D)>();
             for (int i = 0; i < cols.Count; i++)
             {
@@ -424,7 +425,7 @@ namespace UnityEngine
                 for (int j = 0; j < cols.Count; j++)
                 {
                     var a = cols[i]; var b = cols[j];
-                    if (i == j || b.isTrigger && j < i || !Live(a) || !Live(b) || a._go == b._go || !a.Overlaps(b)) continue;
+                    if (i == j || b.isTrigger && j < i || a._go == b._go || !a.Overlaps(b) || !Live(a) || !Live(b)) continue;
                     now.Add((a, b));
                     string msg = _contacts.Contains((a, b)) ? "OnTriggerStay2D" : "OnTriggerEnter2D";
                     a._go.SendMessage(msg, b);
@@ -440,6 +441,7 @@ namespace UnityEngine
             var hits = new List<RaycastHit2D>();
             foreach (var c in _objects.Where(o => !o._destroyed).SelectMany(o => o._components).OfType<Collider2D>().Where(Live))
             {
+                c.Measure();
                 float t = c.Cast(origin, dir, distance);
                 if (t >= 0) hits.Add(new RaycastHit2D { collider = c, distance = t, point = origin + dir * t });
             }

@@ -203,7 +203,12 @@ namespace UnityEngine
             set { if (_parent == null) _le = value; else rotation = Quaternion.Euler(value); }
         }
 
-        public Vector3 TransformPoint(Vector3 p) => position + rotation * Vector3.Scale(lossyScale, p);
+        public Vector3 TransformPoint(Vector3 p)
+        {
+            var r = rotation;
+            var local = Vector3.Scale(lossyScale, p);
+            return position + (r.w == 1 ? local : r * local);
+        }
 
         public Vector3 InverseTransformPoint(Vector3 p)
         {
