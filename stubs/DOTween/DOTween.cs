@@ -11,8 +11,7 @@ namespace DG.Tweening
 
     public enum Ease
     {
-        Unset, Linear, InSine, OutSine, InOutSine, InQuad, OutQuad, InOutQuad,
-        InCubic, OutCubic, InOutCubic, InQuart, OutQuart, InOutQuart, InCirc, OutCirc, InOutCirc
+        Linear, InQuad, OutQuad, InOutQuad, InCirc
     }
 
     public enum LoopType { Restart, Yoyo }
@@ -395,26 +394,12 @@ namespace DG.Tweening
         internal static float Evaluate(Ease ease, float t)
         {
             t = Mathf.Clamp01(t);
-            float u;
             switch (ease)
             {
                 case Ease.Linear: return t;
-                case Ease.InSine: return 1f - Mathf.Cos(t * Mathf.PI / 2f);
-                case Ease.OutSine: return Mathf.Sin(t * Mathf.PI / 2f);
-                case Ease.InOutSine: return 0.5f * (1f - Mathf.Cos(Mathf.PI * t));
                 case Ease.InQuad: return t * t;
                 case Ease.InOutQuad: return t < 0.5f ? 2f * t * t : 1f - 2f * (1f - t) * (1f - t);
-                case Ease.InCubic: return t * t * t;
-                case Ease.OutCubic: u = 1f - t; return 1f - u * u * u;
-                case Ease.InOutCubic: u = 1f - t; return t < 0.5f ? 4f * t * t * t : 1f - 4f * u * u * u;
-                case Ease.InQuart: return t * t * t * t;
-                case Ease.OutQuart: u = 1f - t; return 1f - u * u * u * u;
-                case Ease.InOutQuart: u = 1f - t; return t < 0.5f ? 8f * t * t * t * t : 1f - 8f * u * u * u * u;
                 case Ease.InCirc: return 1f - Mathf.Sqrt(1f - t * t);
-                case Ease.OutCirc: u = 1f - t; return Mathf.Sqrt(1f - u * u);
-                case Ease.InOutCirc:
-                    return t < 0.5f ? 0.5f * (1f - Mathf.Sqrt(1f - 4f * t * t))
-                                    : 0.5f * (1f + Mathf.Sqrt(1f - 4f * (1f - t) * (1f - t)));
                 default: return t * (2f - t);   // OutQuad, also the default
             }
         }
@@ -425,7 +410,7 @@ namespace DG.Tweening
     {
         public static T SetEase<T>(this T t, Ease ease) where T : Tween
         {
-            t.ease = ease == Ease.Unset ? Ease.OutQuad : ease;
+            t.ease = ease;
             return t;
         }
 
