@@ -6,7 +6,8 @@ using UnityEngine.UI;
 
 /// <summary>
 /// The four scenes the engine would load (Home 0, Level 1, GamePlay1 2, Popup1 3), built in code:
-/// their objects, components, references, tags, wired buttons and prefabs. Art is blank.
+/// their objects, components, references, tags, wired buttons and prefabs, and Samples (4), the
+/// components no game scene uses. Art is blank.
 /// </summary>
 public static class Scenes
 {
@@ -16,6 +17,7 @@ public static class Scenes
         Host.RegisterScene("Level", 1, Level);
         Host.RegisterScene("GamePlay1", 2, GamePlay1);
         Host.RegisterScene("Popup1", 3, Popup1);
+        Host.RegisterScene("Samples", 4, Samples);
     }
 
     static Sprite Blank(string name)
@@ -82,7 +84,6 @@ public static class Scenes
         var controller = Add<SoundController>(sound);
         for (int i = 0; i < 7; i++) controller.Clips.Add(new AudioClip("Sound" + i, 0.3f));
         controller.AudioSources.Add(Add<AudioSource>(sound));
-        controller.BackgroundAudioSource = Add<AudioSource>(sound);
         controller.TiengBuocChan = Add<AudioSource>(sound);
         controller.TiengBuocChan.clip = new AudioClip("Footstep", 0.5f);
         var camera = Obj("Main Camera", null, "MainCamera");
@@ -137,8 +138,6 @@ public static class Scenes
         page.DotOff = Blank("DotOff");
         page.StarOn = Blank("StarOn");
         page.StarOff = Blank("StarOff");
-        page.LevelLock = Blank("LevelLock");
-        page.LevelOn2 = Blank("LevelOn2");
         for (int m = 0; m < 5; m++)
         {
             page.LevelOn.Add(Blank("LevelOn" + m));
@@ -174,9 +173,6 @@ public static class Scenes
             var dot = Btn("Dot" + (p + 1), page.DotContain, () => page.SetDot(id));
             Add<DotItem>(dot.gameObject).Img = dot.GetComponent<Image>();
         }
-        page.DotPrefab = Host.Template(Ui("Dot", null));
-        page.LoadingPage = Ui("LoadingPage", canvas);
-        page.LoadingPage.SetActive(false);
         Add<ButtonChooseTile>(Btn("TileJungle", canvas).gameObject).TileName = "jungle";
         Add<ButtonChooseTile>(Btn("TileChristmas", canvas).gameObject).TileName = "christmas";
     }
@@ -264,7 +260,7 @@ public static class Scenes
         var scoreText = Animated("Text", scoreUp.transform, "ScoreUp", (0.3f, "SetCheckTrue"), (0.8f, "Remove"));
         Add<TextMesh>(scoreText);
         Add<TextScore>(scoreText);
-        gc.ScoreUp = gc.ScoreBonusPrefab = Host.Template(scoreUp);
+        gc.ScoreUp = Host.Template(scoreUp);
         var dieEffect = Animated("MonsterDieEffect", null, "Die", (0.5f, "RemoveEffect"));
         Add<MonsterDieEffect>(dieEffect);
         gc.MonsterDieEffect = Host.Template(dieEffect);
@@ -288,7 +284,6 @@ public static class Scenes
         Add<SkeletonAnimation>(Obj("Ske2", player.transform));
         ps.PlayerAni = Add<Animator>(Obj("Animation", player.transform));
         ps.Trans = player.transform;
-        ps.PlayerCtrl = pc;
         var arrow = Add<ArrowControl>(Obj("ArrowPivot", player.transform));
         arrow.Trans = arrow.transform;
         arrow.Arrow = Obj("Arrow", arrow.transform).transform;
@@ -337,7 +332,7 @@ public static class Scenes
         var boardObj = gc.Board = board.GameBoardObj = Ui("Board", canvas);
         board.StarOn = Blank("StarOn");
         board.StarOff = Blank("StarOff");
-        board.Pause = gc.BoardPause = Ui("Pause", boardObj.transform);
+        board.Pause = Ui("Pause", boardObj.transform);
         Btn("Resume", board.Pause.transform, board.ButtonResumeClicked);
         Btn("Menu", board.Pause.transform, board.ButtonMenuClicked);
         Btn("Replay", board.Pause.transform, board.ButtonRePlayClicked);
@@ -356,8 +351,6 @@ public static class Scenes
         Btn("ResultMenu", result.transform, board.ButtonMenuClicked);
         Btn("ResultReplay", result.transform, board.ButtonRePlayClicked);
         board.Score = Label("ResultScore", result.transform);
-        board.BestScore = Label("BestScore", result.transform);
-        board.New = Ui("New", result.transform);
         for (int i = 0; i < 3; i++) board.Stars.Add(Img("ResultStar" + (i + 1), result.transform));
         foreach (var panel in new[] { board.Pause, board.ReLive, result, boardObj }) panel.SetActive(false);
 
@@ -415,7 +408,6 @@ public static class Scenes
         var item = Add<PopupItem>(itemObj);
         item.Share = Blank("Share");
         item.Rate = Blank("Rate");
-        item.Install = Blank("Install");
         item.Img = Img("Icon", itemObj.transform);
         item.Content = Label("Content", itemObj.transform);
         item.TimeView = Label("TimeView", itemObj.transform);
@@ -423,8 +415,27 @@ public static class Scenes
         Btn("Button", itemObj.transform);
         Resources.Register("PopupItem", Host.Template(itemObj));
         Ui("Contain", canvas);
-        Add<GetData>(Obj("GetData")).ItemPrefab = itemObj;
+        Add<GetData>(Obj("GetData"));
         var close = Btn("Close", canvas);
         close.onClick.AddListener(Add<ButtonClosePopup>(close.gameObject).ButtonCloseClick);
+    }
+
+    /// <summary>The short example of the components no game scene uses: Sequences, Paths, Follow and ButtonControl.</summary>
+    static void Samples()
+    {
+        var cube = Obj("Cube");
+        Add<MeshRenderer>(cube);
+        Add<Sequences>(Obj("Sequences")).cube = cube.transform;
+        Add<Paths>(Obj("Paths")).target = Obj("PathTarget").transform;
+        var target = Obj("FollowTarget");
+        target.transform.position = new Vector3(4, 0, 0);
+        Add<Follow>(Obj("Follower")).target = target.transform;
+        // A 200 by 100 button in the middle of the screen.
+        var button = Add<ButtonControl>(Ui("ButtonControl", Canvas("Canvas")));
+        ((RectTransform)button.transform).sizeDelta = new Vector2(200, 100);
+        Img("Animation", button.transform);
+        (button.NormalSprite, button.PressSprite, button.NormalColor, button.PressColor, button.ScaleWhenPress) = (Blank("ButtonNormal"), Blank("ButtonPressed"), Color.white, Color.yellow, true);
+        foreach (var (e, name) in new[] { (button.OnEnterEvent, "enter"), (button.OnExitEvent, "exit"), (button.OnPointerDownEvent, "down"), (button.OnPointerUpEvent, "up"), (button.OnClickEvent, "click") })
+            e.AddListener(() => Debug.Log("ButtonControl " + name));
     }
 }

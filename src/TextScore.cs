@@ -20,6 +20,7 @@ public class TextScore : MonoBehaviour
     private void OnEnable()
     {
         _color.a = 1;
+        GetComponent<TextMesh>().color = _color;
         _check = false;
     }
 

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
 
@@ -11,12 +10,8 @@ public class ComponentTests : TestGame
     [Fact]
     public void SequenceMovesTurnsAndColoursForeverYoyo()
     {
-        Transform cube = null;
-        Host.Build(() =>
-        {
-            cube = new GameObject("Cube", typeof(MeshRenderer)).transform;
-            new GameObject("Sequences").AddComponent<Sequences>().cube = cube;
-        });
+        Host.LoadScene("Samples");
+        var cube = GameObject.Find("Cube").transform;
         var material = cube.GetComponent<Renderer>().material;
         Host.Run(1);
         Near(0, cube.position.x);
@@ -41,9 +36,9 @@ public class ComponentTests : TestGame
     [Fact]
     public void PathGoesRoundEvenlyFacingAhead()
     {
-        Paths paths = null;
-        Host.Build(() => { paths = new GameObject("Paths").AddComponent<Paths>(); paths.target = paths.transform; });
-        var t = paths.transform;
+        Host.LoadScene("Samples");
+        var paths = Find<Paths>("Paths");
+        var t = paths.target;
         var seen = new float[paths.waypoints.Length];
         for (int i = 0; i < paths.waypoints.Length; i++) seen[i] = float.MaxValue;
         var steps = new List<float>();
@@ -70,14 +65,9 @@ public class ComponentTests : TestGame
     [Fact]
     public void FollowRestartsTwoSecondMoveWhenTargetMoves()
     {
-        Transform follower = null, target = null;
-        Host.Build(() =>
-        {
-            target = new GameObject("Target").transform;
-            target.position = new Vector3(4, 0, 0);
-            follower = new GameObject("Follower").transform;
-            follower.gameObject.AddComponent<Follow>().target = target;
-        });
+        Host.LoadScene("Samples");
+        var follower = GameObject.Find("Follower").transform;
+        var target = Find<Follow>("Follower").target;
         Host.Run(1);
         Near(3, follower.position.x);            // OutQuad at half time
         Host.Run(1);
@@ -96,40 +86,26 @@ public class ComponentTests : TestGame
     [Fact]
     public void ButtonControlShowsPressedLookAndRaisesEvents()
     {
-        ButtonControl button = null;
-        Image look = null;
-        Sprite normal = new Sprite(), pressed = new Sprite();
+        Load("Samples");
+        var button = Find<ButtonControl>("ButtonControl");
+        var look = Find<Image>("Animation");
         var events = new List<string>();
-        Host.Build(() =>
+        foreach (var (e, name) in new[] { (button.OnEnterEvent, "enter"), (button.OnExitEvent, "exit"), (button.OnPointerDownEvent, "down"), (button.OnPointerUpEvent, "up"), (button.OnClickEvent, "click") })
+            e.AddListener(() => events.Add(name));
+        void Check(string sprite, Color color, float scale)
         {
-            button = new GameObject("Button").AddComponent<ButtonControl>();
-            look = new GameObject("Animation").AddComponent<Image>();
-            look.transform.SetParent(button.transform);
-            (button.NormalSprite, button.PressSprite, button.NormalColor, button.PressColor, button.ScaleWhenPress) = (normal, pressed, Color.white, Color.yellow, true);
-            button.OnEnterEvent.AddListener(() => events.Add("enter"));
-            button.OnExitEvent.AddListener(() => events.Add("exit"));
-            button.OnPointerDownEvent.AddListener(() => events.Add("down"));
-            button.OnPointerUpEvent.AddListener(() => events.Add("up"));
-            button.OnClickEvent.AddListener(() => events.Add("click"));
-        });
-        Host.Step();
-        Assert.Same(normal, look.sprite);
-        var e = new PointerEventData();
-        void Check(Sprite sprite, Color color, float scale)
-        {
-            Assert.Same(sprite, look.sprite);
+            Assert.Equal(sprite, look.sprite.name);
             Assert.Equal(color, look.color);
             Assert.Equal(new Vector2(scale, scale), (Vector2)button.transform.localScale);
         }
-        button.OnPointerEnter(e);
-        Check(pressed, Color.yellow, 0.9f);
-        button.OnPointerExit(e);
-        Check(normal, Color.white, 1);
-        button.OnPointerDown(e);
-        Check(pressed, Color.yellow, 0.9f);
-        button.OnPointerUp(e);
-        Check(normal, Color.white, 1);
-        button.OnPointerClick(e);
-        Assert.Equal(new[] { "enter", "exit", "down", "up", "click" }, events);
+        Do("touch 640 360");
+        Check("ButtonPressed", Color.yellow, 0.9f);
+        Do("drag 1000 600");
+        Check("ButtonNormal", Color.white, 1);
+        Do("drag 640 360");
+        Check("ButtonPressed", Color.yellow, 0.9f);
+        Do("release");
+        Check("ButtonNormal", Color.white, 1);
+        Assert.Equal(new[] { "enter", "down", "exit", "enter", "up", "click", "exit" }, events);
     }
 }

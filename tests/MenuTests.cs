@@ -159,11 +159,11 @@ public class MenuTests : TestGame, System.IDisposable
     {
         Load("Level");
         Do("click Map1");
-        Do("key Escape");
-        Assert.Equal((true, false), (On("MapPage"), On("LevelPage")));
-        Do("click Map1");
         Do("click Back");
         Assert.Equal((true, false, "Level"), (On("MapPage"), On("LevelPage"), Host.SceneName));
+        Do("click Map1");
+        Do("key Escape");
+        Assert.Equal((true, false), (On("MapPage"), On("LevelPage")));
         Do("key Escape");
         Assert.Equal("Home", Host.SceneName);
         Load("Level");

@@ -83,25 +83,20 @@ public class PlayTests : TestGame
     [Fact]
     public void TouchJoystickMovesInEachModeAndMove2StepsACell()
     {
-        var e = new UnityEngine.EventSystems.PointerEventData();
         for (int mode = 0; mode < 4; mode++)
         {
             StartLevel(false);
             Do("click Joytick" + mode);
             Do("click PlayNow");
             Gc._listMonster.ForEach(m => Hold(m));
-            var joy = Gc.JoyTick;
-            var arrow = Gc.Player.PlayerCtrl.ArrowControl;
-            Input.SetTouches(new Vector2(300, 200));
-            joy.OnPointerDown(e);
+            var arrow = Gc.Player.GetComponent<PlayerController>().ArrowControl;
+            Do("touch 300 200");
             Assert.True(arrow.Arrow.gameObject.activeSelf);
-            Input.SetTouches(new Vector2(430, 200));
-            for (int i = 0; i < 20; i++) { joy.OnDrag(e); Host.Step(); }
+            Do("drag 430 200");
+            Do("wait 0.2");
             Assert.True(Gc.Player.transform.position.x > 1.2f, "mode " + mode);
             Assert.Equal(0, arrow.Trans.eulerAngles.z, 1);
-            joy.OnPointerUp(e);
-            Input.SetTouches();
-            Host.Step();
+            Do("release");
             Assert.False(arrow.Arrow.gameObject.activeSelf);
         }
         var hero = Gc.Player;
@@ -449,6 +444,8 @@ public class PlayTests : TestGame
         Assert.InRange(text.color.a, 0, 0.99f);
         Do("key DownArrow 0.6");
         Assert.False(popUp.activeSelf);
+        Gc.CongDiem(5, B(1, 1).transform.position);
+        Assert.Equal((true, 1f), (popUp.activeSelf, text.color.a));
         Assert.Equal((3.91, -2.24), XY(cam));
         Assert.Empty(Host.Errors);
     }

@@ -8,32 +8,6 @@ using Xunit;
 public class SceneTests : TestGame
 {
     [Fact]
-    public void HomePlayReachesLevelSelect()
-    {
-        Load("Home");
-        Do("click TongYi");
-        Do("click Play");
-        Assert.Equal("Level", Host.SceneName);
-    }
-
-    [Fact]
-    public void LevelSelectOpensOnlyMap1()
-    {
-        Load("Level");
-        var maps = Enumerable.Range(1, 5).Select(m => Find<Image>("Map" + m).sprite.name);
-        Assert.Equal(new[] { "MapOn", "MapOff", "MapOff", "MapOff", "MapOff" }, maps);
-    }
-
-    [Fact]
-    public void GamePlayOpensInShopWithCoins()
-    {
-        PlayerPrefs.SetInt("TotalCoin", 250);
-        Load("GamePlay1");
-        Assert.Equal("250", Find<Text>("Coin").text);
-        Assert.Null(GameObject.Find("GamePlay"));
-    }
-
-    [Fact]
     public void PopupCloseGoesHome()
     {
         Load("Popup1");

@@ -15,6 +15,8 @@ public abstract class TestGame : IDisposable
         PlayerPrefs.Reload();
         PlayerPrefs.DeleteAll();
         AndroidJavaObject.Calls.Clear();
+        // No test reaches the game list's own address: a closed loopback port unless a test starts a server.
+        Environment.SetEnvironmentVariable("http_proxy", "http://127.0.0.1:" + GameServer.FreePort());
         UnityEngine.Random.InitState(7);
         Scenes.Register();
     }

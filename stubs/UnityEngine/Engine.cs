@@ -478,6 +478,9 @@ namespace UnityEngine
             return typeof(T) == typeof(AndroidJavaObject) ? (T)(object)new AndroidJavaObject(_class + "." + method) : default;
         }
 
+        /// <summary>What the object stands for: its class name.</summary>
+        public override string ToString() => _class;
+
         public T GetStatic<T>(string field) =>
             field == "currentActivity" && typeof(T) == typeof(AndroidJavaObject) ? (T)(object)Activity : default;
 

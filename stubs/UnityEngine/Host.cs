@@ -68,8 +68,12 @@ namespace UnityEngine
             return go;
         }
 
-        /// <summary>Holds a key for the given time (at least one frame); GetKeyDown is true on its first frame.</summary>
-        public static void HoldKey(KeyCode key, float seconds = 0) => _hold[key] = Math.Max(1, (int)Math.Round(seconds * 60));
+        /// <summary>Holds a key for the given time (at least one frame); a new hold is a new press, so GetKeyDown is true on its first frame.</summary>
+        public static void HoldKey(KeyCode key, float seconds = 0)
+        {
+            _hold[key] = Math.Max(1, (int)Math.Round(seconds * 60));
+            Input._prev.Remove(key);
+        }
 
         public static void Run(float seconds)
         {
