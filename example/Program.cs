@@ -98,7 +98,7 @@ public static class Program
                 Input.SetTouches(_finger);
                 Hover(Under(_finger));
                 _pressed = _over;
-                Send<IPointerDownHandler>(_pressed, h => h.OnPointerDown(Pointer()));
+                Send<IPointerDownHandler>(_pressed, h => h.OnPointerDown(new PointerEventData()));
                 Settle();
                 break;
             case "drag":
@@ -109,13 +109,13 @@ public static class Program
                     _finger = Vector2.Lerp(from, new Vector2(Number(words, 1), Number(words, 2)), i / 6f);
                     Input.SetTouches(_finger);
                     Hover(Under(_finger));
-                    Send<IDragHandler>(_pressed, h => h.OnDrag(Pointer()));
+                    Send<IDragHandler>(_pressed, h => h.OnDrag(new PointerEventData()));
                     Host.Step();
                 }
                 break;
             case "release":
-                Send<IPointerUpHandler>(_pressed, h => h.OnPointerUp(Pointer()));
-                if (_pressed != null && Under(_finger) == _pressed) Send<IPointerClickHandler>(_pressed, h => h.OnPointerClick(Pointer()));
+                Send<IPointerUpHandler>(_pressed, h => h.OnPointerUp(new PointerEventData()));
+                if (_pressed != null && Under(_finger) == _pressed) Send<IPointerClickHandler>(_pressed, h => h.OnPointerClick(new PointerEventData()));
                 Hover(null);
                 _pressed = null;
                 Input.SetTouches();
@@ -126,8 +126,6 @@ public static class Program
                 break;
         }
     }
-
-    static PointerEventData Pointer() => new PointerEventData { position = _finger };
 
     /// <summary>The topmost active UI object under a screen point that takes pointer events.</summary>
     static GameObject Under(Vector2 point) => Host.Objects.LastOrDefault(o => o.activeInHierarchy && o.transform is RectTransform rect
@@ -143,9 +141,9 @@ public static class Program
     static void Hover(GameObject go)
     {
         if (go == _over) return;
-        Send<IPointerExitHandler>(_over, h => h.OnPointerExit(Pointer()));
+        Send<IPointerExitHandler>(_over, h => h.OnPointerExit(new PointerEventData()));
         _over = go;
-        Send<IPointerEnterHandler>(go, h => h.OnPointerEnter(Pointer()));
+        Send<IPointerEnterHandler>(go, h => h.OnPointerEnter(new PointerEventData()));
     }
 
     /// <summary>During play, the field: a line a grid row, a character a cell (the legend is in the README).</summary>

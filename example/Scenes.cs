@@ -171,7 +171,7 @@ public static class Scenes
             }
             int id = p;
             var dot = Btn("Dot" + (p + 1), page.DotContain, () => page.SetDot(id));
-            Add<DotItem>(dot.gameObject).Img = dot.GetComponent<Image>();
+            (Add<DotItem>(dot.gameObject).Img = dot.GetComponent<Image>()).sprite = page.DotOff;
         }
         Add<ButtonChooseTile>(Btn("TileJungle", canvas).gameObject).TileName = "jungle";
         Add<ButtonChooseTile>(Btn("TileChristmas", canvas).gameObject).TileName = "christmas";

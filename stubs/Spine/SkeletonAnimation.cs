@@ -8,16 +8,15 @@ namespace Spine
     public class Skeleton
     {
         public string Skin { get; private set; } = "default";
-        public bool InSetupPose { get; private set; }
-        public void SetSkin(string skinName) { Skin = skinName; InSetupPose = false; }
-        public void SetToSetupPose() => InSetupPose = true;
-        public void SetSlotsToSetupPose() => InSetupPose = true;
+        public void SetSkin(string skinName) => Skin = skinName;
+        /// <summary>Nothing is posed here: there is no skeleton to draw.</summary>
+        public void SetToSetupPose() { }
+        public void SetSlotsToSetupPose() { }
     }
 
     public class TrackEntry
     {
         public string Animation { get; internal set; }
-        public bool Loop { get; internal set; }
     }
 
     public class AnimationState
@@ -25,7 +24,7 @@ namespace Spine
         readonly Dictionary<int, TrackEntry> _tracks = new Dictionary<int, TrackEntry>();
 
         public TrackEntry SetAnimation(int trackIndex, string animationName, bool loop) =>
-            _tracks[trackIndex] = new TrackEntry { Animation = animationName, Loop = loop };
+            _tracks[trackIndex] = new TrackEntry { Animation = animationName };
 
         public TrackEntry GetCurrent(int trackIndex) => _tracks.TryGetValue(trackIndex, out var t) ? t : null;
     }

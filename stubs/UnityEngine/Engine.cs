@@ -19,19 +19,13 @@ namespace UnityEngine
         public static float deltaTime => Host.Delta;
         public static float smoothDeltaTime => Host.Delta;
         public static float unscaledDeltaTime => 1f / 60f;
-        public static float time => (float)Host.ScaledTime;
-        public static int frameCount => Host.Frame;
     }
 
-    public enum KeyCode { None, Space, Escape, Return, UpArrow, DownArrow, LeftArrow, RightArrow, A, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z }
-
-    public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+    public enum KeyCode { Space, Escape, UpArrow, DownArrow, LeftArrow, RightArrow, R }
 
     public struct Touch
     {
-        public int fingerId;
         public Vector2 position;
-        public TouchPhase phase;
     }
 
     public static class Input
@@ -46,7 +40,7 @@ namespace UnityEngine
         public static void SetTouches(params Vector2[] points)
         {
             _touches.Clear();
-            for (int i = 0; i < points.Length; i++) _touches.Add(new Touch { fingerId = i, position = points[i] });
+            foreach (var p in points) _touches.Add(new Touch { position = p });
         }
     }
 
@@ -59,7 +53,7 @@ namespace UnityEngine
         public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
     }
 
-    public enum RuntimePlatform { LinuxPlayer, WindowsPlayer, Android, IPhonePlayer }
+    public enum RuntimePlatform { LinuxPlayer, Android }
 
     public static class Application
     {
@@ -143,7 +137,7 @@ namespace UnityEngine
     }
 
     /// <summary>A real HTTP GET through HttpClient, via http_proxy when set.</summary>
-    public class WWW : YieldInstruction, IDisposable
+    public class WWW : YieldInstruction
     {
         // A client per request: HttpClient reads http_proxy only once per process, so a proxy set
         // (or changed) after the first request would otherwise be ignored.
@@ -159,7 +153,6 @@ namespace UnityEngine
 
         public WWW(string url)
         {
-            this.url = url;
             _task = Task.Run(async () =>
             {
                 try
@@ -173,15 +166,12 @@ namespace UnityEngine
             });
         }
 
-        public string url { get; }
-        public bool isDone => _task.IsCompleted;
         /// <summary>Blocks until the download ends, so a frame that waits on it is repeatable.</summary>
         internal bool Wait() { _task.Wait(); return true; }
         public string error { get { Wait(); return _error; } }
         public byte[] bytes { get { Wait(); return _bytes ?? new byte[0]; } }
         public string text => System.Text.Encoding.UTF8.GetString(bytes);
         public Texture2D texture => Texture2D.FromPng(bytes);
-        public void Dispose() { }
     }
 
     public class Texture2D : Object
@@ -203,8 +193,7 @@ namespace UnityEngine
     {
         public Texture2D texture { get; private set; }
         public Rect rect { get; private set; }
-        public Vector2 pivot { get; private set; }
-        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) => new Sprite { texture = texture, rect = rect, pivot = pivot };
+        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) => new Sprite { texture = texture, rect = rect };
     }
 
     public class Material : Object
@@ -219,14 +208,13 @@ namespace UnityEngine
         Material _material;
         public int sortingOrder;
         /// <summary>Each renderer gets its own material on first use, as in the engine.</summary>
-        public Material material { get => _material ??= new Material(); set => _material = value; }
+        public Material material => _material ??= new Material();
     }
 
     public class SpriteRenderer : Renderer
     {
         public Sprite sprite;
         public Color color = Color.white;
-        public bool flipX;
     }
 
     public class MeshRenderer : Renderer { }
@@ -244,13 +232,10 @@ namespace UnityEngine
         public static Camera main => Host.Objects.Where(o => o.activeInHierarchy && o.tag == "MainCamera").Select(o => o.GetComponent<Camera>()).FirstOrDefault(c => c != null);
     }
 
-    public enum RenderMode { ScreenSpaceOverlay, ScreenSpaceCamera, WorldSpace }
-
     /// <summary>A UI canvas; in screen-space overlay, UI positions are screen pixels.</summary>
     public class Canvas : Behaviour
     {
         public Camera worldCamera;
-        public RenderMode renderMode;
     }
 
     /// <summary>Plain rectangle math on RectTransforms positioned in screen pixels.</summary>
@@ -283,28 +268,23 @@ namespace UnityEngine
     public class AudioSource : Behaviour
     {
         public AudioClip clip;
-        public bool loop, mute;
-        public float volume = 1f;
         double _end = -1;
         public bool isPlaying => _end > Host.UnscaledTime;
-        public void Play() => _end = loop ? double.MaxValue : Host.UnscaledTime + (clip?.length ?? 0);
+        public void Play() => _end = Host.UnscaledTime + (clip?.length ?? 0);
         public void Stop() => _end = -1;
     }
 
     public static class AudioListener
     {
         public static bool pause;
-        public static float volume = 1f;
     }
 
-    /// <summary>Particles advance on scaled time while playing; Simulate advances them by hand.</summary>
+    /// <summary>Particles advance on scaled time while playing; Simulate advances them by hand and stops them.</summary>
     public class ParticleSystem : Component
     {
         public float time;
         public bool isPlaying = true;
         internal void Tick(float dt) { if (isPlaying) time += dt; }
-        public void Play() => isPlaying = true;
-        public void Stop() => isPlaying = false;
         public void Simulate(float t, bool withChildren, bool restart)
         {
             if (restart) time = 0;
@@ -427,9 +407,7 @@ namespace UnityEngine
     public struct RaycastHit2D
     {
         public Collider2D collider;
-        public Vector2 point;
         public float distance;
-        public Transform transform => collider?.transform;
     }
 
     public static class Physics2D
@@ -470,7 +448,6 @@ namespace UnityEngine
 
         public void Call(string method, params object[] args) => Record(method, args);
         public T Call<T>(string method, params object[] args) { Record(method, args); return default; }
-        public void CallStatic(string method, params object[] args) => Record(method, args);
 
         public T CallStatic<T>(string method, params object[] args)
         {

@@ -257,7 +257,6 @@ namespace UnityEngine
             go._pending = true;
             go._activeSelf = src._activeSelf;
             go.tag = src.tag;
-            go.layer = src.layer;
             var t = go._transform;
             t._lp = src._transform._lp; t._ls = src._transform._ls; t._le = src._transform._le;
             if (t is RectTransform rt) { rt.sizeDelta = ((RectTransform)src._transform).sizeDelta; rt.pivot = ((RectTransform)src._transform).pivot; }
@@ -355,8 +354,7 @@ namespace UnityEngine
 
         #region invoke and coroutines
         internal static void AddInvoke(MonoBehaviour mb, string method, float time, float rate) => _invokes.Add((mb, method, ScaledTime + time, rate));
-        internal static void CancelInvoke(MonoBehaviour mb, string method) => _invokes.RemoveAll(i => i.owner == (object)mb && (method == null || i.method == method));
-        internal static bool IsInvoking(MonoBehaviour mb, string method) => _invokes.Any(i => i.owner == (object)mb && i.method == method);
+        internal static void CancelInvoke(MonoBehaviour mb, string method) => _invokes.RemoveAll(i => i.owner == (object)mb && i.method == method);
 
         static void RunInvokes()
         {
@@ -447,7 +445,7 @@ namespace UnityEngine
             {
                 c.Measure();
                 float t = c.Cast(origin, dir, distance);
-                if (t >= 0) hits.Add(new RaycastHit2D { collider = c, distance = t, point = origin + dir * t });
+                if (t >= 0) hits.Add(new RaycastHit2D { collider = c, distance = t });
             }
             return hits.OrderBy(h => h.distance).ToArray();
         }

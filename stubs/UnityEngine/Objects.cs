@@ -50,9 +50,6 @@ namespace UnityEngine
         internal Transform _transform;
         internal bool _activeSelf = true, _keep, _template, _pending;
         string _tag = "Untagged";
-        public int layer;
-
-        public GameObject() : this("New Game Object") { }
 
         public GameObject(string name, params Type[] components)
         {
@@ -67,11 +64,9 @@ namespace UnityEngine
         internal void Attach(Component c) { c._go = this; _components.Add(c); }
 
         public Transform transform => _transform;
-        public GameObject gameObject => this;
         public bool activeSelf => _activeSelf;
         public bool activeInHierarchy => !_destroyed && _activeSelf && (_transform._parent == null || _transform._parent._go.activeInHierarchy);
         public string tag { get => _tag; set => _tag = value; }
-        public bool CompareTag(string t) => _tag == t;
         public void SetActive(bool value) => Host.SetActive(this, value);
 
         public T AddComponent<T>() where T : Component => (T)AddComponent(typeof(T));
@@ -120,11 +115,7 @@ namespace UnityEngine
         public GameObject gameObject => _go;
         public Transform transform => _go?._transform;
         public string tag { get => _go.tag; set => _go.tag = value; }
-        public bool CompareTag(string t) => _go.CompareTag(t);
         public T GetComponent<T>() => _go.GetComponent<T>();
-        public Component GetComponent(Type t) => _go.GetComponent(t);
-        public T[] GetComponents<T>() => _go.GetComponents<T>();
-        public T GetComponentInChildren<T>() => _go.GetComponentInChildren<T>();
         public void SendMessage(string methodName, object value = null) => _go.SendMessage(methodName, value);
 
         /// <summary>Engine components' own reaction to being enabled or disabled (an animator restarts).</summary>
@@ -152,7 +143,6 @@ namespace UnityEngine
 
         public Transform parent { get => _parent; set => SetParent(value, true); }
         public Transform root => _parent == null ? this : _parent.root;
-        public int childCount => _children.Count;
         public Transform GetChild(int index) => _children[index];
         public IEnumerator GetEnumerator() => _children.ToList().GetEnumerator();
 
@@ -228,24 +218,19 @@ namespace UnityEngine
         public Vector2 pivot = new Vector2(0.5f, 0.5f);
         public Vector2 anchoredPosition { get => _lp; set => _lp = new Vector3(value.x, value.y, _lp.z); }
         public Vector3 anchoredPosition3D { get => _lp; set => _lp = value; }
-        public Rect rect => new Rect(-pivot.x * sizeDelta.x, -pivot.y * sizeDelta.y, sizeDelta.x, sizeDelta.y);
     }
 
     public class MonoBehaviour : Behaviour
     {
         public void Invoke(string methodName, float time) => Host.AddInvoke(this, methodName, time, -1);
         public void InvokeRepeating(string methodName, float time, float repeatRate) => Host.AddInvoke(this, methodName, time, repeatRate);
-        public void CancelInvoke() => Host.CancelInvoke(this, null);
         public void CancelInvoke(string methodName) => Host.CancelInvoke(this, methodName);
-        public bool IsInvoking(string methodName) => Host.IsInvoking(this, methodName);
         public Coroutine StartCoroutine(IEnumerator routine) => Host.StartCoroutine(this, routine, null);
         public Coroutine StartCoroutine(string methodName) => StartCoroutine(methodName, null);
         public Coroutine StartCoroutine(string methodName, object value) =>
             Host.StartCoroutine(this, (IEnumerator)Host.CallByName(this, methodName, value), methodName);
         public void StopCoroutine(string methodName) => Host.StopCoroutines(this, co => co.name == methodName);
         public void StopCoroutine(Coroutine routine) => Host.StopCoroutines(this, co => co == routine);
-        public void StopCoroutine(IEnumerator routine) => Host.StopCoroutines(this, co => co.routine == routine);
-        public void StopAllCoroutines() => Host.StopCoroutines(this, co => true);
         public static void print(object message) => Debug.Log(message);
     }
 

@@ -6,7 +6,6 @@ using System.Collections.Generic;
 namespace UnityEngine.Events
 {
     public delegate void UnityAction();
-    public delegate void UnityAction<T0>(T0 arg0);
 
     public abstract class UnityEventBase
     {
@@ -17,8 +16,6 @@ namespace UnityEngine.Events
     {
         List<UnityAction> _calls = new List<UnityAction>();
         public void AddListener(UnityAction call) => _calls.Add(call);
-        public void RemoveListener(UnityAction call) => _calls.Remove(call);
-        public void RemoveAllListeners() => _calls.Clear();
         public void Invoke() { foreach (var c in _calls.ToArray()) c(); }
         internal override UnityEventBase Copy()
         {
@@ -28,18 +25,10 @@ namespace UnityEngine.Events
         }
     }
 
+    /// <summary>JoytickControl declares a subclass and raises none: nothing is kept.</summary>
     public class UnityEvent<T0> : UnityEventBase
     {
-        List<UnityAction<T0>> _calls = new List<UnityAction<T0>>();
-        public void AddListener(UnityAction<T0> call) => _calls.Add(call);
-        public void RemoveListener(UnityAction<T0> call) => _calls.Remove(call);
-        public void Invoke(T0 arg) { foreach (var c in _calls.ToArray()) c(arg); }
-        internal override UnityEventBase Copy()
-        {
-            var e = (UnityEvent<T0>)MemberwiseClone();
-            e._calls = new List<UnityAction<T0>>(_calls);
-            return e;
-        }
+        internal override UnityEventBase Copy() => (UnityEventBase)MemberwiseClone();
     }
 }
 
@@ -47,11 +36,7 @@ namespace UnityEngine.EventSystems
 {
     public class BaseEventData { }
 
-    public class PointerEventData : BaseEventData
-    {
-        public Vector2 position;
-        public Vector2 delta;
-    }
+    public class PointerEventData : BaseEventData { }
 
     public interface IEventSystemHandler { }
     public interface IPointerDownHandler : IEventSystemHandler { void OnPointerDown(PointerEventData eventData); }
@@ -90,17 +75,15 @@ namespace UnityEngine.UI
     {
         public class ButtonClickedEvent : Events.UnityEvent { }
         public ButtonClickedEvent onClick = new ButtonClickedEvent();
-        public bool interactable = true;
     }
 }
 
 namespace UnityEngine.SceneManagement
 {
-    public enum LoadSceneMode { Single, Additive }
+    public enum LoadSceneMode { Single }
 
     public struct Scene
     {
-        public string name { get; internal set; }
         public int buildIndex { get; internal set; }
     }
 
@@ -110,6 +93,6 @@ namespace UnityEngine.SceneManagement
         public static void LoadScene(string sceneName) => Host.RequestLoad(sceneName);
         public static void LoadScene(int sceneBuildIndex) => Host.RequestLoad(sceneBuildIndex);
         public static void LoadScene(int sceneBuildIndex, LoadSceneMode mode) => Host.RequestLoad(sceneBuildIndex);
-        public static Scene GetActiveScene() => new Scene { name = Host.SceneName, buildIndex = Host.SceneIndex };
+        public static Scene GetActiveScene() => new Scene { buildIndex = Host.SceneIndex };
     }
 }
