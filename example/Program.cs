@@ -104,9 +104,10 @@ public static class Program
             case "drag":
                 // The finger moves there over six frames, and the pressed object gets a drag on each.
                 var from = _finger;
+                var to = new Vector2(Number(words, 1), Number(words, 2));
                 for (int i = 1; i <= 6; i++)
                 {
-                    _finger = Vector2.Lerp(from, new Vector2(Number(words, 1), Number(words, 2)), i / 6f);
+                    _finger = Vector2.Lerp(from, to, i / 6f);
                     Input.SetTouches(_finger);
                     Hover(Under(_finger));
                     Send<IDragHandler>(_pressed, h => h.OnDrag(new PointerEventData()));
@@ -155,10 +156,10 @@ public static class Program
         for (int r = 0; r < gc.NumRow; r++)
         {
             rows[r] = new char[gc.NumCol];
-            for (int c = 0; c < gc.NumCol; c++) rows[r][c] = gc.Blocks[r, c].tag == "Stone" ? '#' : gc.Blocks[r, c].tag == "Brick" ? '=' : '.';
+            for (int c = 0; c < gc.NumCol; c++) rows[r][c] = gc.Blocks[r, c].tag switch { "Stone" => '#', "Brick" => '=', _ => '.' };
         }
         var origin = gc.Blocks[0, 0].transform.position;
-        // Drawn in this order: a later one covers an earlier one on the same cell.
+        // Drawn in this order: a later one covers an earlier one on the same cell (a gift's mark is its picture's number).
         foreach (var (tag, mark) in new[] { ("Gift", ' '), ("Finish", 'E'), ("Bomb", 'o'), ("Effect", '*'), ("Monster", 'M'), ("Player", 'H') })
             foreach (var o in Host.Objects.Where(o => o.activeInHierarchy && o.tag == tag))
             {
