@@ -62,7 +62,11 @@ public static class Program
                 var key = Enum.Parse<KeyCode>(words[1], true);
                 float hold = Number(words, 2);
                 Host.HoldKey(key, hold);
-                Host.Run(Math.Max(hold, 1f / 60f));
+                Host.Run(Math.Max(hold, 1f / 60f) - 1f / 60f);
+                // The key's last frame; a scene it loaded then (its old objects gone) starts a frame later.
+                var old = Host.Objects.FirstOrDefault(o => !o.transform.root.gameObject._keep);
+                Host.Run(1f / 60f);
+                if (old?._destroyed == true) Host.Run(1f / 60f);
                 break;
             case "wait":
                 Host.Run(Number(words, 1));

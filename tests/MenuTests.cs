@@ -164,8 +164,9 @@ public class MenuTests : TestGame, System.IDisposable
         Do("click Map1");
         Do("key Escape");
         Assert.Equal((true, false), (On("MapPage"), On("LevelPage")));
+        PlayerPrefs.SetInt("tongyi", 1);
         Do("key Escape");
-        Assert.Equal("Home", Host.SceneName);
+        Assert.Equal(("Home", false, false), (Host.SceneName, On("QuitPopup"), On("TiaoKuan")));
         Load("Level");
         Do("click Back");
         Assert.Equal("Home", Host.SceneName);
