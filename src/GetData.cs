@@ -14,7 +14,7 @@ public class GetData : MonoBehaviour
     IEnumerator getData()
     {
         string _url = "http://data.example/api/data/game";
-        WWW www = new WWW(_url);
+        using WWW www = new WWW(_url);
         yield return www;
         if (!string.IsNullOrEmpty(www.error))
         {
@@ -35,7 +35,7 @@ public class GetData : MonoBehaviour
                 item.transform.SetParent(GameObject.Find("Contain").transform);
                 var gameObject = item.GetComponent<PopupItem>();
                 gameObject.ID = x.SelectSingleNode("id").InnerText;
-                gameObject.Name = x.SelectSingleNode("id").InnerText;
+                gameObject.Name = x.SelectSingleNode("name").InnerText;
                 gameObject.Icon = x.SelectSingleNode("icon").InnerText;
                 gameObject.Link = x.SelectSingleNode("link").InnerText;
                 gameObject.Description = x.SelectSingleNode("description").InnerText;

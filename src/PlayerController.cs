@@ -73,7 +73,10 @@ public class PlayerController : BasicPlayerMove
         {
             if (!Move(MoveDirection.Left))
             {
-                Move(MoveDirection.Down);
+                if (BetweenValue(angle, -160, -135))
+                {
+                    Move(MoveDirection.Down);
+                }
             }
         } else if (BetweenValue(angle, -135, -45) )
         {

@@ -45,6 +45,7 @@ public class PlayerScript : CellInfor
         transform.Find("Die").gameObject.SetActive(false);
         Left = Right = PlayerAni.transform.localScale;
         Left.x = -1;
+        Right.x = 1;
         GameController.Instance.Life = 1;
         GameBoard.Instance.SetState(BoardStates.Playing);
         SoundController.Ins.PlaySoundEffect(3);
@@ -336,6 +337,7 @@ public class PlayerScript : CellInfor
         {
             return;
         }
+        IsUp = IsDown = IsSide = false;
         PlayerSke.AnimationState.SetAnimation(0, "idle", true);
         SoundController.Ins.TatTiengBuocChan();
     }

@@ -128,7 +128,7 @@ public class PopupItem : MonoBehaviour
 
             // The icon is downloaded from the URL in Icon, and the sprite is built only after the
             // request yields.
-            WWW www = new WWW(Icon);
+            using WWW www = new WWW(Icon);
             yield return www;
             Img.sprite = Sprite.Create(www.texture, new Rect(0, 0, www.texture.width, www.texture.height), new Vector2(0.5f, 0.5f));
             Img.SetNativeSize();

@@ -15,7 +15,7 @@ public class WarningScript : MonoBehaviour
     public void Show(string content)
     {
         // Replays WarningAni on every call, so a repeated warning restarts the animation.
-        GetComponent<Animator>().Play("WarningAni");
+        GetComponent<Animator>().Play("WarningAni", -1, 0f);
         View.text = content;
         gameObject.SetActive(true);
     }

@@ -78,6 +78,7 @@ public class GameListTests : TestGame, IClassFixture<GameServer>, IDisposable
         Assert.Equal(new[] { "1", "2", "3" }, items.Select(i => i.ID));
         Assert.Equal(new[] { "Share", "Rate", "Rate" }, items.Select(i => i.transform.Find("Button").GetComponent<Image>().sprite.name));
         Assert.Equal("Install our other game", items[2].Content.text);
+        Assert.Equal("Other Game", items[2].Name);
         Assert.Equal("+300", items[2].PointView.text);
         Assert.Equal(new Vector2(64, 64), items[2].Img.rectTransform.sizeDelta);
     }

@@ -99,6 +99,14 @@ public class PlayTests : TestGame
             Do("release");
             Assert.False(arrow.Arrow.gameObject.activeSelf);
         }
+        // Nearly straight left and a little down, with stone on the left: the hero stays.
+        StartLevel();
+        Gc._listMonster.ForEach(m => Hold(m));
+        Do("touch 300 200");
+        Do("drag 170 190");
+        Do("wait 0.3");
+        Do("release");
+        Assert.Equal(B(1, 1).transform.position, Gc.Player.transform.position);
         var hero = Gc.Player;
         hero.transform.position = B(1, 1).transform.position;
         hero.CallRowColl();
@@ -270,6 +278,9 @@ public class PlayTests : TestGame
         Assert.Equal(1, Gc.Life);
         Do("wait 5");
         Assert.False(hero.Find("Protect").gameObject.activeSelf);
+        // Dies facing left; after the revive a step right faces right.
+        Gc.Player.NextBlock = B(1, 1);
+        Gc.Player.Move2(1);
         Touch(m0);
         Assert.Equal((0, true), (Gc.Life, hero.Find("Die").gameObject.activeSelf));
         Assert.Null(GameObject.Find("ReLiveYes"));
@@ -281,6 +292,8 @@ public class PlayTests : TestGame
         Assert.Null(GameObject.Find("ReLive"));
         Assert.False(hero.Find("Die").gameObject.activeSelf);
         Assert.InRange(Gc.TimePlay, 239, 240);
+        Gc.Player.Move2(2);
+        Assert.Equal(1, Gc.Player.PlayerAni.transform.localScale.x);
         Assert.Empty(Host.Errors);
     }
 

@@ -137,7 +137,7 @@ namespace UnityEngine
     }
 
     /// <summary>A real HTTP GET through HttpClient, via http_proxy when set.</summary>
-    public class WWW : YieldInstruction
+    public class WWW : YieldInstruction, IDisposable
     {
         // A client per request: HttpClient reads http_proxy only once per process, so a proxy set
         // (or changed) after the first request would otherwise be ignored.
@@ -172,6 +172,8 @@ namespace UnityEngine
         public byte[] bytes { get { Wait(); return _bytes ?? new byte[0]; } }
         public string text => System.Text.Encoding.UTF8.GetString(bytes);
         public Texture2D texture => Texture2D.FromPng(bytes);
+        /// <summary>Lets go of the downloaded bytes once the download has ended.</summary>
+        public void Dispose() { Wait(); _bytes = null; }
     }
 
     public class Texture2D : Object
@@ -314,6 +316,9 @@ namespace UnityEngine
             stateTime = 0;
             _last = -1;
         }
+
+        /// <summary>Plays the state from normalizedTime 0, as a restart; the layer is not kept.</summary>
+        public void Play(string stateName, int layer, float normalizedTime) => Play(stateName);
 
         internal override void EngineEnable() => Play(defaultState != "" ? defaultState : state);
 
