@@ -5,7 +5,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>Home and level select (jobs 1 to 9), through the example's scenes.</summary>
+/// <summary>Home and level select, through the example's scenes.</summary>
 public class MenuTests : TestGame, System.IDisposable
 {
     /// <summary>No script threw during the test.</summary>
@@ -29,7 +29,7 @@ public class MenuTests : TestGame, System.IDisposable
     internal static void ToShop() { Load("Home"); Do("click Play"); Do("click Map1"); Do("click 0"); }
 
     [Fact]
-    public void Job1_TermsAcceptRememberedDeclineQuitsPagesPrinted()
+    public void TermsAcceptRememberedDeclineQuitsPagesPrinted()
     {
         Load("Home");
         var log = Out(() => { Do("click YinSi"); Do("click YongHu"); });
@@ -46,7 +46,7 @@ public class MenuTests : TestGame, System.IDisposable
     }
 
     [Fact]
-    public void Job2_SoundToggledRememberedAndResetOnQuit()
+    public void SoundToggledRememberedAndResetOnQuit()
     {
         Load("Home");
         Assert.Equal("SoundOn", Spr("Sound"));
@@ -67,7 +67,7 @@ public class MenuTests : TestGame, System.IDisposable
     }
 
     [Fact]
-    public void Job3_PlayChristmasAndQuestOpenTheirScenes()
+    public void PlayChristmasAndQuestOpenTheirScenes()
     {
         Load("Home");
         Do("click Play");
@@ -81,7 +81,7 @@ public class MenuTests : TestGame, System.IDisposable
     }
 
     [Fact]
-    public void Job4_QuitPopupEscapeYesNoRate()
+    public void QuitPopupEscapeYesNoRate()
     {
         Load("Home");
         Assert.False(On("QuitPopup"));
@@ -96,7 +96,7 @@ public class MenuTests : TestGame, System.IDisposable
     }
 
     [Fact]
-    public void Job5_StyleSwappedStoredAndUsedInPlay()
+    public void StyleSwappedStoredAndUsedInPlay()
     {
         Load("Home");
         Assert.Equal(("海盗国王", "Style1"), (Find<Text>("CharacterName").text, Find<Image>("CharView").sprite.name));
@@ -121,7 +121,7 @@ public class MenuTests : TestGame, System.IDisposable
     }
 
     [Fact]
-    public void Job6_MapPageFirstRunResetOpenAndLockedMaps()
+    public void MapPageFirstRunResetOpenAndLockedMaps()
     {
         PlayerPrefs.SetInt("MaxMapPlayed", 2);
         PlayerPrefs.SetString("Map2", "3,3");
@@ -138,7 +138,7 @@ public class MenuTests : TestGame, System.IDisposable
     }
 
     [Fact]
-    public void Job7_LevelPageStarsLocksAndOpenLevelLoadsOnce()
+    public void LevelPageStarsLocksAndOpenLevelLoadsOnce()
     {
         PlayerPrefs.SetString("Map0", "3,1,0");
         Load("Level");
@@ -155,7 +155,7 @@ public class MenuTests : TestGame, System.IDisposable
     }
 
     [Fact]
-    public void Job8_BackAndEscapeLevelPageToMapPageToHome()
+    public void BackAndEscapeLevelPageToMapPageToHome()
     {
         Load("Level");
         Do("click Map1");
@@ -173,7 +173,7 @@ public class MenuTests : TestGame, System.IDisposable
     }
 
     [Fact]
-    public void Job9_PageDotsAndTileSetUsedByTheGrid()
+    public void PageDotsAndTileSetUsedByTheGrid()
     {
         Load("Level");
         Do("click Map1");

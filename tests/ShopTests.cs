@@ -4,7 +4,7 @@ using UnityEngine.UI;
 using Xunit;
 using static MenuTests;
 
-/// <summary>The shop before play (jobs 10 to 13) and the ad SDK (job 26), through the example's scenes.</summary>
+/// <summary>The shop before play and the ad SDK, through the example's scenes.</summary>
 public class ShopTests : TestGame, System.IDisposable
 {
     /// <summary>No script threw during the test.</summary>
@@ -15,7 +15,7 @@ public class ShopTests : TestGame, System.IDisposable
     static int Coins => PlayerPrefs.GetInt("TotalCoin");
 
     [Fact]
-    public void Job10_BuyAndRefundPowerWithCoinCheck()
+    public void BuyAndRefundPowerWithCoinCheck()
     {
         PlayerPrefs.SetInt("TotalCoin", 150);
         ToShop();
@@ -50,7 +50,7 @@ public class ShopTests : TestGame, System.IDisposable
     }
 
     [Fact]
-    public void Job11_XRayAndFreezeCost200AndAreCounted()
+    public void XRayAndFreezeCost200AndAreCounted()
     {
         PlayerPrefs.SetInt("TotalCoin", 450);
         PlayerPrefs.SetInt("DongBang", 2);
@@ -65,7 +65,7 @@ public class ShopTests : TestGame, System.IDisposable
     }
 
     [Fact]
-    public void Job12_Free100PaidOnceByTheRewardAd()
+    public void Free100PaidOnceByTheRewardAd()
     {
         ToShop();
         Assert.Contains("调用广告了     5   3001", Out(() => Do("click Free100")));
@@ -93,7 +93,7 @@ public class ShopTests : TestGame, System.IDisposable
     }
 
     [Fact]
-    public void Job13_JoystickModeStoredLitAndUsedNextStart()
+    public void JoystickModeStoredLitAndUsedNextStart()
     {
         ToShop();
         Assert.Equal(("JoytickOff", "JoytickOn"), (Spr("Joytick0"), Spr("Joytick2")));
@@ -107,7 +107,7 @@ public class ShopTests : TestGame, System.IDisposable
     }
 
     [Fact]
-    public void Job26_AdRequestsCallTheActivityOnAndroid()
+    public void AdRequestsCallTheActivityOnAndroid()
     {
         Application.platform = RuntimePlatform.Android;
         Load("Home");
