@@ -75,15 +75,15 @@ public class DrawRaycast : MonoBehaviour {
         if (Direction == MoveDirection.Up || Direction == MoveDirection.Down)
         {
             // Setting a Vector3 from two values sets z to 0.
-            Actor.gameObject.transform.position = new Vector3(
+            Actor.transform.position = new Vector3(
                 Actor.transform.position.x,
-                (hit.collider.gameObject.transform.position - GetDircetionVector(Direction) * 0.64f).y
+                (hit.collider.transform.position - GetDircetionVector(Direction) * 0.64f).y
               );
         }else if (Direction == MoveDirection.Left || Direction == MoveDirection.Right)
         {
-            Actor.gameObject.transform.position = new Vector3(
+            Actor.transform.position = new Vector3(
 
-                (hit.collider.gameObject.transform.position - GetDircetionVector(Direction) * 0.64f).x,
+                (hit.collider.transform.position - GetDircetionVector(Direction) * 0.64f).x,
                 Actor.transform.position.y
               );
         }

@@ -106,11 +106,11 @@ public class GameBoard : MonoBehaviour
         Gameover.transform.parent.gameObject.SetActive(true);
         Gameover.SetActive(true);
         var trans = Gameover.transform.parent;
-        trans.transform.localScale = Vector2.zero;
+        trans.localScale = Vector2.zero;
         // None blocks Pause2 while the panel grows. The state becomes Gameover only after the
         // tween ends.
         _state = BoardStates.None;
-        trans.transform.DOScale(new Vector3(1, 1), 0.3f).OnComplete(
+        trans.DOScale(new Vector3(1, 1), 0.3f).OnComplete(
             delegate ()
             {
                 _state = BoardStates.Gameover;
@@ -149,7 +149,7 @@ public class GameBoard : MonoBehaviour
         // level.
         if (GameController.Instance.Level >= 19)
         {
-            MonoBehaviour.print(PlayerPrefs.GetInt("MaxMapPlayed"));
+            print(PlayerPrefs.GetInt("MaxMapPlayed"));
             if (PlayerPrefs.GetInt("MaxMapPlayed") <= GameController.Instance.Map)
             {
                 PlayerPrefs.SetInt("MaxMapPlayed", GameController.Instance.Map + 1);
@@ -190,8 +190,8 @@ public class GameBoard : MonoBehaviour
         Gameover.transform.parent.gameObject.SetActive(true);
         Complete.SetActive(true);
         var trans = Gameover.transform.parent;
-        trans.transform.localScale = Vector2.zero;
-        trans.transform.DOScale(new Vector3(1, 1), 0.3f).OnComplete(
+        trans.localScale = Vector2.zero;
+        trans.DOScale(new Vector3(1, 1), 0.3f).OnComplete(
             delegate ()
             {
                 Camera.main.GetComponent<ShowFullAds>().ShowFull();
@@ -261,7 +261,7 @@ public class GameBoard : MonoBehaviour
         Time.timeScale = 1f;
         _state = BoardStates.None;
         // Hides the pause panel. Play resumes only when the shrink tween completes.
-        Pause.transform.DOScale(Vector2.zero, 0.1f).SetEase(Ease.InCirc).SetEase(Ease.InCirc).OnComplete(delegate ()
+        Pause.transform.DOScale(Vector2.zero, 0.1f).SetEase(Ease.InCirc).OnComplete(delegate ()
         {
             _state = BoardStates.Playing;
             GameBoardObj.SetActive(false);

@@ -751,7 +751,7 @@ public class GameController : MonoBehaviour
 
 	public void UpdateScore()
 	{
-		ScoreView.text = (GetScore()).ToString();
+		ScoreView.text = GetScore().ToString();
 	}
 
 	public void ShowAllGift()

@@ -13,7 +13,7 @@ public class Monster2 : MonsterScript
 	{
 		// SetSlotsToSetupPose after a skin change applies the new skin's attachments. Without it,
 		// slots keep the old ones.
-		Ske.GetComponent<SkeletonAnimation>().skeleton.SetSkin("Front");
+		Ske.skeleton.SetSkin("Front");
 		Ske.skeleton.SetSlotsToSetupPose();
 	}
 

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
@@ -102,7 +101,7 @@ public class PageLevelScript : MonoBehaviour
         string levelInfor = PlayerPrefs.GetString("Map" + mapIndex);
         if(levelInfor != string.Empty) {
             string[] arrLevel = levelInfor.Split(',');
-            for(int i = 0; i < arrLevel.Count(); i++) {
+            for(int i = 0; i < arrLevel.Length; i++) {
                 listLevel[i] = Convert.ToInt32(arrLevel[i]);
             }
         } else {

@@ -95,7 +95,7 @@ public class PlayerScript : CellInfor
             return;
         }
 
-        Exten.OrderByY(transform);
+        transform.OrderByY();
         SoundController.Ins.PlayTiengBuocChan();
         if (id == 1)
         {
@@ -115,7 +115,7 @@ public class PlayerScript : CellInfor
         }
         // Speed grows by a third of NumSpeed; for example Speed 3 and NumSpeed 3 give 4 units per
         // second.
-        Trans.position = Vector2.MoveTowards(Trans.position, NextBlock.transform.position, (GameController.Instance.Speed + GameController.Instance.NumSpeed/3) * Time.deltaTime); ;
+        Trans.position = Vector2.MoveTowards(Trans.position, NextBlock.transform.position, (GameController.Instance.Speed + GameController.Instance.NumSpeed/3) * Time.deltaTime);
         CallRowColl();
         
         

@@ -45,7 +45,7 @@ public class ReadTiledMap : MonoBehaviour
                 {
                     for (int x = 0; x < width; x++)
                     {
-                        matrix[y, x] = Convert.ToInt32((int)data[y * width + x]);
+                        matrix[y, x] = data[y * width + x];
                     }
                 }
                 // The grid is indexed [row, column], which matches the y, x order passed to

@@ -42,6 +42,6 @@ public class TextScore : MonoBehaviour
     public void Remove()
     {
         // Recycles the parent, not this object.
-        gameObject.transform.parent.Recycle();
+        transform.parent.Recycle();
     }
 }
