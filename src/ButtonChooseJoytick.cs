@@ -7,8 +7,8 @@ public class ButtonChooseJoytick : MonoBehaviour {
     // Use this for initialization
     void Start () {
         // Mode 2 is the default when nothing is saved.
-        GameController.Instance.JoyTick.JoytickMode = (JoytickMode)PlayerPrefs.GetInt("Joytick", 2);
-        ButtonClick(PlayerPrefs.GetInt("Joytick", 2));
+        GameController.Instance.JoyTick.JoytickMode = (JoytickMode)PlayerPrefs.GetInt("Joytick", (int)JoytickMode.Dynamic2);
+        ButtonClick(PlayerPrefs.GetInt("Joytick", (int)JoytickMode.Dynamic2));
     }
 
     public void ButtonClick(int mode) {

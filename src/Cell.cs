@@ -21,7 +21,7 @@ public class Cell : MonoBehaviour
     {
         
         //同时求片出行和列，防止出错
-        Row = -(int)(transform.localPosition.y / 0.64f);
-        Coll = (int)(transform.localPosition.x / 0.64f);
+        Row = -(int)(transform.localPosition.y / MapController.BLOCK_SIZE);
+        Coll = (int)(transform.localPosition.x / MapController.BLOCK_SIZE);
     }
 }

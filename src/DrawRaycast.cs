@@ -77,13 +77,13 @@ public class DrawRaycast : MonoBehaviour {
             // Setting a Vector3 from two values sets z to 0.
             Actor.transform.position = new Vector3(
                 Actor.transform.position.x,
-                (hit.collider.transform.position - GetDircetionVector(Direction) * 0.64f).y
+                (hit.collider.transform.position - GetDircetionVector(Direction) * MapController.BLOCK_SIZE).y
               );
         }else if (Direction == MoveDirection.Left || Direction == MoveDirection.Right)
         {
             Actor.transform.position = new Vector3(
 
-                (hit.collider.transform.position - GetDircetionVector(Direction) * 0.64f).x,
+                (hit.collider.transform.position - GetDircetionVector(Direction) * MapController.BLOCK_SIZE).x,
                 Actor.transform.position.y
               );
         }

@@ -25,7 +25,7 @@ public class GameController : MonoBehaviour
 	public int NumRow;
 	public int NumCol;
 	public float Speed;
-	public float BlockSize = 0.64f;
+	public float BlockSize = MapController.BLOCK_SIZE;
 	public int WallId;
 	public int BreakId;
 	public int FreeId;
