@@ -42,19 +42,19 @@ public class BasicPlayerMove : MonoBehaviour {
         CurrentDirection = direction;
         //check raycast
         foreach(var dr in Raycasts) {
-            dr.CheckCollition();
+            dr.CheckCollision();
         }
         //smooth move
         if(Raycasts != null) {
             // GenDrawRaycast creates exactly two rays per direction, so two slots are enough.
             var directRaycasts = new DrawRaycast[2];
-            var numRaycat = 0;
+            var numRaycast = 0;
             bool isCheck = false;
 
             foreach(var dr in Raycasts) {
                 if(dr.Direction == actualDirection) {
-                    directRaycasts[numRaycat] = dr;
-                    numRaycat++;
+                    directRaycasts[numRaycast] = dr;
+                    numRaycast++;
                     isCheck = true;
                 }
             }

@@ -7,9 +7,9 @@ public class BurnEffect : CellInfor {
         Invoke("HideObject", LifeTime);
         // The collider is active only for the first 0.3 s, so only things present at the blast are
         // hit, while the visual lasts LifeTime.
-        Invoke("UnableCollder", 0.3f);
+        Invoke("DisableCollider", 0.3f);
     }
-    private void UnableCollder() {
+    private void DisableCollider() {
         GetComponent<CircleCollider2D>().enabled = false;
     }
 

@@ -24,7 +24,7 @@ public class DrawRaycast : MonoBehaviour {
     {
         if (Actor.CurrentDirection == Direction)
         {
-            Debug.DrawLine(transform.position, (transform.position + GetDircetionVector(Direction) * _distance), Hit ? Color.red : Color.blue);
+            Debug.DrawLine(transform.position, (transform.position + GetDirectionVector(Direction) * _distance), Hit ? Color.red : Color.blue);
         }
     }
 
@@ -32,14 +32,14 @@ public class DrawRaycast : MonoBehaviour {
     /// Only the probe matching the actor's direction casts. Hit is cleared first, so it only shows
     /// the latest cast.
     /// </summary>
-    public void CheckCollition()
+    public void CheckCollision()
     {
         if(Actor.CurrentDirection != Direction)
         {
             return;
         }
         Hit = false;
-        var hit = Physics2D.RaycastAll(transform.position, GetDircetionVector(Direction), _distance);
+        var hit = Physics2D.RaycastAll(transform.position, GetDirectionVector(Direction), _distance);
 
         foreach (var h in hit)
         {
@@ -77,20 +77,20 @@ public class DrawRaycast : MonoBehaviour {
             // Setting a Vector3 from two values sets z to 0.
             Actor.transform.position = new Vector3(
                 Actor.transform.position.x,
-                (hit.collider.transform.position - GetDircetionVector(Direction) * MapController.BLOCK_SIZE).y
+                (hit.collider.transform.position - GetDirectionVector(Direction) * MapController.BLOCK_SIZE).y
               );
         }else if (Direction == MoveDirection.Left || Direction == MoveDirection.Right)
         {
             Actor.transform.position = new Vector3(
 
-                (hit.collider.transform.position - GetDircetionVector(Direction) * MapController.BLOCK_SIZE).x,
+                (hit.collider.transform.position - GetDirectionVector(Direction) * MapController.BLOCK_SIZE).x,
                 Actor.transform.position.y
               );
         }
 
     }
 
-    private Vector3 GetDircetionVector(MoveDirection direction)
+    private Vector3 GetDirectionVector(MoveDirection direction)
     {
         switch (direction)
         {

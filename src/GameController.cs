@@ -509,18 +509,18 @@ public class GameController : MonoBehaviour
 	public void SetMonsterStartPos(int row, int coll, int type)
 	{
 		MonsterScript monster = MonsterPrefabs[type].Spawn().GetComponent<MonsterScript>();
-		BasicMonter monterAI = monster.GetComponent<BasicMonter>();
+		BasicMonter monsterAI = monster.GetComponent<BasicMonter>();
 		monster.Row = row;
 		monster.Coll = coll;
 		monster.transform.position = Blocks[row, coll].transform.position;
 		_listMonster.Add(monster);
 		monster.name = index.ToString();
-		if (monterAI != null)
+		if (monsterAI != null)
 		{
-			monterAI.Row = row;
-			monterAI.Coll = coll;
-			monterAI.transform.position = Blocks[row, coll].transform.position;
-			monterAI.name = "MonsterAI";
+			monsterAI.Row = row;
+			monsterAI.Coll = coll;
+			monsterAI.transform.position = Blocks[row, coll].transform.position;
+			monsterAI.name = "MonsterAI";
 		}
 		index++;
 	}
@@ -776,17 +776,17 @@ public class GameController : MonoBehaviour
 			// Cancelling the pending unfreeze first means a second use resets the 5 s freeze
 			// instead of letting the earlier timer end it early.
 			CancelInvoke("RemoveDongBangQuai");
-			foreach (var monter in _listMonster)
+			foreach (var monster in _listMonster)
 			{
 				// Killed monsters stay in the list as destroyed objects, so those entries are
 				// skipped.
-				if (monter != null)
+				if (monster != null)
 				{
-					monter.transform.Find("Bang").gameObject.SetActive(true);
-					monter.enabled = false;
+					monster.transform.Find("Bang").gameObject.SetActive(true);
+					monster.enabled = false;
 					// Pauses DOTween tweens on the monster's transform so a tween that is already
 					// running stops moving it during the freeze.
-					monter.transform.DOPause();
+					monster.transform.DOPause();
 				}
 			}
 			Invoke("RemoveDongBangQuai", 5);
@@ -795,13 +795,13 @@ public class GameController : MonoBehaviour
 
 	public void RemoveDongBangQuai()
 	{
-		foreach (var monter in _listMonster)
+		foreach (var monster in _listMonster)
 		{
-			if (monter != null)
+			if (monster != null)
 			{
-				monter.transform.Find("Bang").gameObject.SetActive(false);
-				monter.enabled = true;
-				monter.transform.DOPlay();
+				monster.transform.Find("Bang").gameObject.SetActive(false);
+				monster.enabled = true;
+				monster.transform.DOPlay();
 			}
 		}
 	}

@@ -28,7 +28,7 @@ public class MonsterScript : CellInfor
 		}
 		if (!IsComplete) 
 		{
-			RanDomDirect ();
+			RandomDirect ();
 		}
 		transform.OrderByY ();
 	}
@@ -91,7 +91,7 @@ public class MonsterScript : CellInfor
 		return false;
 	}
 
-	private void RanDomDirect()
+	private void RandomDirect()
 	{
 		Direct = Random.Range (0, 4);
         CheckNext ();

@@ -153,9 +153,9 @@ public class PageLevelScript : MonoBehaviour
             {
                 DotsItem.Add(dot.GetComponent<DotItem>());
             }
-            foreach (Transform level2 in child)
+            foreach (Transform levelTransform in child)
             {
-                LevelItem level = level2.GetComponent<LevelItem>();
+                LevelItem level = levelTransform.GetComponent<LevelItem>();
                 level.name = i.ToString();
                 // Labels are one-based and two digits wide, e.g. index 0 shows "01".
                 level.transform.GetChild(0).GetComponent<Text>().text = (i + 1).ToString("00");

@@ -24,9 +24,9 @@ public class ReadTiledMap : MonoBehaviour
         }
         level += 1;
         map += 1;
-        // A missing file leaves map1 null, and reading its text then throws.
-        TextAsset map1 = Resources.Load(string.Format("Maps/level{0}-{1}", map, level)) as TextAsset;
-        JSONNode root = JSON.Parse(map1.text);
+        // A missing file leaves mapAsset null, and reading its text then throws.
+        TextAsset mapAsset = Resources.Load(string.Format("Maps/level{0}-{1}", map, level)) as TextAsset;
+        JSONNode root = JSON.Parse(mapAsset.text);
         int height = root["height"].AsInt;
         int width = root["width"].AsInt;
 
@@ -172,12 +172,12 @@ public class ReadTiledMap : MonoBehaviour
         string[] split = _config.Split(';');
         foreach (var item in split)
         {
-            string[] arrSuny = item.Split('-');
+            string[] fields = item.Split('-');
             LevelConfig levelConfig = new LevelConfig();
-            levelConfig.Gifts.AddRange(arrSuny[0].Split(','));
-            levelConfig.Monsters.AddRange(arrSuny[1].Split(','));
+            levelConfig.Gifts.AddRange(fields[0].Split(','));
+            levelConfig.Monsters.AddRange(fields[1].Split(','));
             // The third field is the level time limit in seconds, e.g. 240 or 300.
-            levelConfig.Time = Convert.ToInt32(arrSuny[2]);
+            levelConfig.Time = Convert.ToInt32(fields[2]);
             LevelConfigs.Add(levelConfig);
         }
     }

@@ -309,20 +309,20 @@ public class SDKManager : MonoBehaviour
         if (PlayerPrefs.GetInt("免费金币") == 1)
         {
      
-            AndroidJavaClass cls_urn = new AndroidJavaClass("android.widget.Toast");
+            AndroidJavaClass toastClass = new AndroidJavaClass("android.widget.Toast");
             // Android Toasts must be created on the UI thread, hence runOnUiThread.
             ao.Call("runOnUiThread", new AndroidJavaRunnable(() =>
             {
-                cls_urn.CallStatic<AndroidJavaObject>("makeText", ao, "广告未准备好，请稍后再试！", cls_urn.GetStatic<int>("LENGTH_SHORT")).Call("show");
+                toastClass.CallStatic<AndroidJavaObject>("makeText", ao, "广告未准备好，请稍后再试！", toastClass.GetStatic<int>("LENGTH_SHORT")).Call("show");
             }));
             PlayerPrefs.SetInt("免费金币", 0);
         }
         if (PlayerPrefs.GetInt("复活") == 1)
         {
-            AndroidJavaClass cls_urn = new AndroidJavaClass("android.widget.Toast");
+            AndroidJavaClass toastClass = new AndroidJavaClass("android.widget.Toast");
             ao.Call("runOnUiThread", new AndroidJavaRunnable(() =>
             {
-                cls_urn.CallStatic<AndroidJavaObject>("makeText", ao, "广告未准备好，请稍后再试！", cls_urn.GetStatic<int>("LENGTH_SHORT")).Call("show");
+                toastClass.CallStatic<AndroidJavaObject>("makeText", ao, "广告未准备好，请稍后再试！", toastClass.GetStatic<int>("LENGTH_SHORT")).Call("show");
             }));
             PlayerPrefs.SetInt("复活", 0);
         }
