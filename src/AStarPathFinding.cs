@@ -7,15 +7,15 @@ public class AStarPathFinding {
     /// null, otherwise nodes from the end back to the start.
     /// </summary>
     public static List<AStarNode> Find(AStarNode startNode, AStarNode endNode, AStarNode[,] matrix = null) {
-        AStarNode[,] _matrix = MapController.Instance.Nodes;
-        int width = _matrix.GetLength(0);
-        int height = _matrix.GetLength(1);
+        AStarNode[,] nodes = MapController.Instance.Nodes;
+        int numRow = nodes.GetLength(0);
+        int numCol = nodes.GetLength(1);
 
         // Clearing CameFrom on every node first keeps links from an earlier search out of the
         // rebuilt path.
-        for(int row = 0; row < width; row++) {
-            for(int coll = 0; coll < height; coll++) {
-                _matrix[row, coll].Reset();
+        for(int row = 0; row < numRow; row++) {
+            for(int coll = 0; coll < numCol; coll++) {
+                nodes[row, coll].Reset();
             }
         }
         if(endNode == null) {

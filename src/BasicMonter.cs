@@ -227,15 +227,15 @@ public class BasicMonter : Cell {
     }
 
     IEnumerator MonsterDie() {
-        float _time = 0.0f;
-        bool _isAlpha = false;
-        // Toggles transparency every 0.05 s, about seven times until _time passes 0.3, then
+        float time = 0.0f;
+        bool isAlpha = false;
+        // Toggles transparency every 0.05 s, about seven times until time passes 0.3, then
         // recycles the object.
-        while(_time <= 0.3f) {
-            transform.GetChild(0).GetComponent<SpriteRenderer>().color = _isAlpha ? new Color(1,1,1,0.5f) : Color.white;
-            _isAlpha = !_isAlpha;
+        while(time <= 0.3f) {
+            transform.GetChild(0).GetComponent<SpriteRenderer>().color = isAlpha ? new Color(1,1,1,0.5f) : Color.white;
+            isAlpha = !isAlpha;
             yield return new WaitForSeconds(0.05f);
-            _time += 0.05f;
+            time += 0.05f;
         }
         gameObject.Recycle();
     }

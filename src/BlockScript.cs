@@ -19,10 +19,10 @@ public class BlockScript : CellInfor {
         if(id == 1) {
             tag = "Ground";
         }
-        var _sp = GetComponent<SpriteRenderer>();
+        var render = GetComponent<SpriteRenderer>();
         // Draws tile image 2 behind other sprites, at sorting order -1.
-        _sp.sprite = GameController.Instance.TileImgs[2];
-        _sp.sortingOrder = -1;
+        render.sprite = GameController.Instance.TileImgs[2];
+        render.sortingOrder = -1;
     }
 
     public void ShowGift() {

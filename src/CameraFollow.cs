@@ -24,11 +24,11 @@ public class CameraFollow : MonoBehaviour {
         // Rows go down from y = 0, so the map spans x from 0 to BlockSize*NumCol and y from
         // -BlockSize*NumRow to 0.
         var mapRight = GameController.Instance.BlockSize * GameController.Instance.NumCol;
-        var mapLeft = -GameController.Instance.BlockSize * GameController.Instance.NumRow;
+        var mapBottom = -GameController.Instance.BlockSize * GameController.Instance.NumRow;
         // Bounds are recomputed each frame from the orthographic size and aspect, so they follow
         // screen or zoom changes. Each allows one block past the map edge.
         Up = -Camera.main.orthographicSize + GameController.Instance.BlockSize;
-        Down = mapLeft + Camera.main.orthographicSize - GameController.Instance.BlockSize;
+        Down = mapBottom + Camera.main.orthographicSize - GameController.Instance.BlockSize;
         Left = Camera.main.orthographicSize * Camera.main.aspect - GameController.Instance.BlockSize;
         Right = mapRight - Camera.main.orthographicSize * Camera.main.aspect + GameController.Instance.BlockSize;
 

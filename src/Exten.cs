@@ -19,17 +19,17 @@ public static class Exten
     /// </summary>
     public static void ToFacingLeft(this Transform transform)
     {
-        Vector3 pos = transform.localScale;
+        Vector3 scale = transform.localScale;
 
-        pos.x = -1;
-        transform.localScale = pos;
+        scale.x = -1;
+        transform.localScale = scale;
     }
 
     public static void ToFacingRight(this Transform transform)
     {
-        Vector3 pos = transform.localScale;
+        Vector3 scale = transform.localScale;
 
-        pos.x = 1;
-        transform.localScale = pos;
+        scale.x = 1;
+        transform.localScale = scale;
     }
 }

@@ -143,7 +143,7 @@ public class GameBoard : MonoBehaviour
 
     public void ShowWin()
     {
-        var MapData = PageLevelScript.ReadPlayerPrefsMap(GameController.Instance.Map);
+        var mapData = PageLevelScript.ReadPlayerPrefsMap(GameController.Instance.Map);
 
         // Level 19 is the last in a map, so finishing it unlocks the next map instead of the next
         // level.
@@ -155,9 +155,9 @@ public class GameBoard : MonoBehaviour
                 PlayerPrefs.SetInt("MaxMapPlayed", GameController.Instance.Map + 1);
             }
         }
-        else if (MapData[GameController.Instance.Level + 1] == -1)
+        else if (mapData[GameController.Instance.Level + 1] == -1)
         {
-            MapData[GameController.Instance.Level + 1] = 0;
+            mapData[GameController.Instance.Level + 1] = 0;
         }
         
 
@@ -165,24 +165,24 @@ public class GameBoard : MonoBehaviour
         // 2, otherwise 3. A stored rating is never lowered.
         if (GameController.Instance.GetScore() + GameController.Instance._time/2f < GameController.Instance.MinScore)
         {
-            if (MapData[GameController.Instance.Level] < 1)
-                MapData[GameController.Instance.Level] = 1;
+            if (mapData[GameController.Instance.Level] < 1)
+                mapData[GameController.Instance.Level] = 1;
             
             SetStar(1);
         }
         else if (GameController.Instance.GetScore() + GameController.Instance._time / 2f < GameController.Instance.MaxScore)
         {
-            if (MapData[GameController.Instance.Level] < 2)
-                MapData[GameController.Instance.Level] = 2;
+            if (mapData[GameController.Instance.Level] < 2)
+                mapData[GameController.Instance.Level] = 2;
             SetStar(2);
         }
         else
         {
-            MapData[GameController.Instance.Level] = 3;
+            mapData[GameController.Instance.Level] = 3;
             SetStar(3);
         }
 
-        PageLevelScript.SavePlayerPrefsMap(GameController.Instance.Map, MapData);
+        PageLevelScript.SavePlayerPrefsMap(GameController.Instance.Map, mapData);
 
         SoundController.Ins.PlaySoundEffect(6);
         Reset();

@@ -13,8 +13,8 @@ public class GetData : MonoBehaviour
 
     IEnumerator getData()
     {
-        string _url = "http://data.example/api/data/game";
-        using WWW www = new WWW(_url);
+        string url = "http://data.example/api/data/game";
+        using WWW www = new WWW(url);
         yield return www;
         if (!string.IsNullOrEmpty(www.error))
         {
@@ -33,18 +33,18 @@ public class GetData : MonoBehaviour
             foreach(XmlNode x in doc.DocumentElement.SelectSingleNode("data").ChildNodes) {
                 var item = Instantiate(Resources.Load<GameObject>("PopupItem"));
                 item.transform.SetParent(GameObject.Find("Contain").transform);
-                var gameObject = item.GetComponent<PopupItem>();
-                gameObject.ID = x.SelectSingleNode("id").InnerText;
-                gameObject.Name = x.SelectSingleNode("name").InnerText;
-                gameObject.Icon = x.SelectSingleNode("icon").InnerText;
-                gameObject.Link = x.SelectSingleNode("link").InnerText;
-                gameObject.Description = x.SelectSingleNode("description").InnerText;
-                gameObject.Point = x.SelectSingleNode("point").InnerText;
-                gameObject.Time = x.SelectSingleNode("time").InnerText;
-                gameObject.Type = x.SelectSingleNode("type").InnerText;
+                var popupItem = item.GetComponent<PopupItem>();
+                popupItem.ID = x.SelectSingleNode("id").InnerText;
+                popupItem.Name = x.SelectSingleNode("name").InnerText;
+                popupItem.Icon = x.SelectSingleNode("icon").InnerText;
+                popupItem.Link = x.SelectSingleNode("link").InnerText;
+                popupItem.Description = x.SelectSingleNode("description").InnerText;
+                popupItem.Point = x.SelectSingleNode("point").InnerText;
+                popupItem.Time = x.SelectSingleNode("time").InnerText;
+                popupItem.Type = x.SelectSingleNode("type").InnerText;
                 // Init runs as a coroutine on this component, so it stops if this object is
                 // disabled or destroyed.
-                StartCoroutine(gameObject.Init());
+                StartCoroutine(popupItem.Init());
             }
           
         }

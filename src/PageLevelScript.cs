@@ -36,7 +36,7 @@ public class PageLevelScript : MonoBehaviour
     public List<Sprite> LevelOn;
     public List<Sprite> LevelOff;
 
-    private int _id;
+    private int _curDot;
     private int _totalCoin;
     int maxMapPlayed;
 
@@ -191,18 +191,18 @@ public class PageLevelScript : MonoBehaviour
     }
 
     /// <summary>
-    /// Only the previously lit dot is switched off, so _id must always match the dot that is shown
-    /// as on.
+    /// Only the previously lit dot is switched off, so _curDot must always match the dot that is
+    /// shown as on.
     /// </summary>
     public void SetDot(int id)
     {
-        if (_id == id)
+        if (_curDot == id)
         {
             return;
         }
-        DotsItem[_id].Img.sprite = DotOff;
+        DotsItem[_curDot].Img.sprite = DotOff;
         DotsItem[id].Img.sprite = DotOn;
-        _id = id;
+        _curDot = id;
         return;
     }
 

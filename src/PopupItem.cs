@@ -151,9 +151,9 @@ public class PopupItem : MonoBehaviour
                 if (!GetListId().Contains(ID))
                 {
                     Application.OpenURL(Link);
-                    List<string> _lsLink = GetListId();
-                    _lsLink.Add(ID);
-                    SetListId(_lsLink);
+                    List<string> ids = GetListId();
+                    ids.Add(ID);
+                    SetListId(ids);
                     gameObject.SetActive(false);
                 }
             }
