@@ -75,10 +75,10 @@ public class AStarPathFinding {
         return ReconstructPath(startNode, node);
     }
 
-    private static List<AStarNode> ReconstructPath(AStarNode s, AStarNode t) {
+    private static List<AStarNode> ReconstructPath(AStarNode start, AStarNode end) {
         List<AStarNode> path = new List<AStarNode>();
-        AStarNode node = t;
-        // Follows CameFrom links from t, so the list runs t first and the start node last.
+        AStarNode node = end;
+        // Follows CameFrom links from end, so the list runs end first and the start node last.
         while(node != null) {
             path.Add(node);
             node = node.CameFrom;

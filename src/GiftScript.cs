@@ -118,8 +118,8 @@ public class GiftScript : CellInfor
 	private IEnumerator ShowGiftAnimation()
 	{
 		transform.GetChild (0).gameObject.SetActive (true);
-		Animator render = transform.GetChild (0).GetChild (0).GetComponent<Animator> ();
-		render.Play ("Show2");
+		Animator animator = transform.GetChild (0).GetChild (0).GetComponent<Animator> ();
+		animator.Play ("Show2");
 		yield return new WaitForSeconds (5f);
 		transform.GetChild (0).gameObject.SetActive (false);
 	}

@@ -37,7 +37,7 @@ public class JoytickControl : MonoBehaviour, IPointerDownHandler, IPointerUpHand
 
 	private bool _onDrag;
 
-	private Vector2 _tempPosition;
+	private Vector2 _touchPosition;
 
     public bool isShowEvents = true;
 
@@ -134,7 +134,7 @@ public class JoytickControl : MonoBehaviour, IPointerDownHandler, IPointerUpHand
 		} 
 		else if (JoytickMode == JoytickMode.Dynamic1) 
 		{
-			Thumb.anchoredPosition = _tempPosition;
+			Thumb.anchoredPosition = _touchPosition;
 			if ((Thumb.anchoredPosition - Joytick.anchoredPosition).magnitude > Radius) 
 			{
 				// Drag the base along so the thumb never sits more than Radius from it.
@@ -143,15 +143,15 @@ public class JoytickControl : MonoBehaviour, IPointerDownHandler, IPointerUpHand
 		} 
 		else if (JoytickMode == JoytickMode.Dynamic2) 
 		{
-			Thumb.anchoredPosition = _tempPosition;
+			Thumb.anchoredPosition = _touchPosition;
 			// Dynamic2 and Dynamic3 recentre the base under the finger, so the first Delta is
 			// zero.
-			Joytick.anchoredPosition = _tempPosition;
+			Joytick.anchoredPosition = _touchPosition;
 		} 
 		else if (JoytickMode == JoytickMode.Dynamic3) 
 		{
-			Thumb.anchoredPosition = _tempPosition;
-			Joytick.anchoredPosition = _tempPosition;
+			Thumb.anchoredPosition = _touchPosition;
+			Joytick.anchoredPosition = _touchPosition;
 		}
 
 		Delta = Thumb.anchoredPosition - Joytick.anchoredPosition;
@@ -181,7 +181,7 @@ public class JoytickControl : MonoBehaviour, IPointerDownHandler, IPointerUpHand
 
 		if (JoytickMode == JoytickMode.Dynamic1 || JoytickMode == JoytickMode.Dynamic3) 
 		{
-			Thumb.anchoredPosition = Vector2.Lerp (Thumb.anchoredPosition, _tempPosition, Time.deltaTime * 10);
+			Thumb.anchoredPosition = Vector2.Lerp (Thumb.anchoredPosition, _touchPosition, Time.deltaTime * 10);
 			if ((Thumb.anchoredPosition - Joytick.anchoredPosition).magnitude > Radius) 
 			{
 				Joytick.anchoredPosition = Thumb.anchoredPosition - (Thumb.anchoredPosition - Joytick.anchoredPosition).normalized * Radius;
@@ -194,21 +194,21 @@ public class JoytickControl : MonoBehaviour, IPointerDownHandler, IPointerUpHand
 
 	void StaticMode()
 	{
-		if ((_tempPosition - Joytick.anchoredPosition).magnitude <= Radius) 
+		if ((_touchPosition - Joytick.anchoredPosition).magnitude <= Radius) 
 		{
-			Thumb.anchoredPosition = Vector2.Lerp (Thumb.anchoredPosition, _tempPosition, Time.deltaTime * 20);
+			Thumb.anchoredPosition = Vector2.Lerp (Thumb.anchoredPosition, _touchPosition, Time.deltaTime * 20);
 		} 
 		else 
 		{
 			// Outside the circle, aim at the rim point in the touch direction so the thumb stays
 			// within Radius.
-			Thumb.anchoredPosition = Vector2.Lerp (Thumb.anchoredPosition, Joytick.anchoredPosition + (_tempPosition - Joytick.anchoredPosition).normalized * Radius, Time.deltaTime * 20);
+			Thumb.anchoredPosition = Vector2.Lerp (Thumb.anchoredPosition, Joytick.anchoredPosition + (_touchPosition - Joytick.anchoredPosition).normalized * Radius, Time.deltaTime * 20);
 		}
 	}
 
 	void GetPosition()
 	{
-		// Only touches are read. With no touch inside this rect, _tempPosition keeps its last
+		// Only touches are read. With no touch inside this rect, _touchPosition keeps its last
 		// value.
 		if (Input.touchCount > 0) 
 		{
@@ -217,7 +217,7 @@ public class JoytickControl : MonoBehaviour, IPointerDownHandler, IPointerUpHand
 			{
 				if (CheckPoint (Input.GetTouch (i).position)) 
 				{
-					_tempPosition = ConvertToCanvasPoint (Input.GetTouch (i).position);
+					_touchPosition = ConvertToCanvasPoint (Input.GetTouch (i).position);
 					return;
 				}
 			}
